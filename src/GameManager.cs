@@ -150,7 +150,7 @@ namespace BrickBreaker
 		{
 			// The wall is one pixel high and as wide as the play area. Every pixel is opaque
 			// white, so it is drawn as a plain line.
-			Texture2D WallTexture = new Texture2D(Device, (int)ScreenResolution.X, 1, 1, TextureUsage.None, SurfaceFormat.Color);
+			Texture2D WallTexture = new Texture2D(Device, (int)ScreenResolution.X, 1, false, SurfaceFormat.Color);
 
 			Color[] c = new Color[(int)ScreenResolution.X];
 			for (int i = 0; i < c.Length; i++) c[i] = new Color(255, 255, 255, 255);

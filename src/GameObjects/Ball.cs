@@ -4,7 +4,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 
@@ -210,7 +209,7 @@ namespace BrickBreaker.GameObjects
         Texture2D CreateBallTexture(GraphicsDevice Device)
         {
             //Create a texutre
-            Texture2D Texture = new Texture2D(Device, (int)Size.X, (int)Size.Y, 1, TextureUsage.None, SurfaceFormat.Color);
+            Texture2D Texture = new Texture2D(Device, (int)Size.X, (int)Size.Y, false, SurfaceFormat.Color);
 
             //the array holds the color for teh texture data
             Color[] TextureData = new Color[(int)Size.X * (int)Size.Y];
@@ -245,7 +244,7 @@ namespace BrickBreaker.GameObjects
         /// </summary>
         public void CreateBall(GraphicsDevice graphicsDevice)
         {
-            this.pixel = new Texture2D(graphicsDevice, 1, 1, 1, TextureUsage.None, SurfaceFormat.Color);
+            this.pixel = new Texture2D(graphicsDevice, 1, 1, false, SurfaceFormat.Color);
             Color[] pixelData = new Color[32];
             pixelData[0] = Color.White;
             pixel.SetData(pixelData);
