@@ -86,9 +86,7 @@ namespace BrickBreaker
 		#region Game Loops
 
 		/// <summary>
-		/// Returns true only on a frame where the brick list was rebuilt. That early return skips
-		/// saving the previous input state, so a press still held on the next frame can be read as
-		/// a new press.
+		/// Returns true only on a frame where the brick list was rebuilt.
 		/// </summary>
 		public bool Update()
 		{
@@ -96,17 +94,16 @@ namespace BrickBreaker
 			KeyboardCurrentState = Keyboard.GetState();
 
 			// Determine what code to execute based on the value of GameState
+		    bool Rebuilt;
 		    if (GameState == GameStates.Menu)
 		    {
 		        // Return true when the set of bricks has been rebuilt
-		        if (UpdateMenu())
-		            return true;
+		        Rebuilt = UpdateMenu();
 		    }
 		    else
 		    {
 		        // Return true when the set of bricks has been rebuilt
-		        if (UpdateGame())
-		            return true;
+		        Rebuilt = UpdateGame();
 		    }
 
 		    // Store the current state of the keyboard and gamepad so we can test for
@@ -114,7 +111,7 @@ namespace BrickBreaker
 		    GamePadPreviousState = GamePadCurrentState;
 		    KeyboardPreviousState = KeyboardCurrentState;
 
-		    return false;
+		    return Rebuilt;
 		}
 
         public void Draw(ref SpriteBatch SpriteBatch)
@@ -299,7 +296,8 @@ namespace BrickBreaker
                         LivesLeft = 3;
                         GameState = GameStates.Pause;
                         bricks.Clear();
-                        LevelTwo();
+                        LevelOne();
+                        CurrentLevel = 1;
                         return true;
 
                     case GameStates.EndOfLevel:
@@ -337,7 +335,7 @@ namespace BrickBreaker
                         GameState = GameStates.Play;
                         // The ball starts centred over the paddle, with its bottom 2 pixels above
                         // the paddle's top, so it doesn't begin already touching it.
-                        Ball.Position = new Vector2(Paddle.Position.X + Paddle.Size.X / 2,
+                        Ball.Position = new Vector2(Paddle.Position.X + Paddle.Size.X / 2 - Ball.Size.X / 2,
                                                     Paddle.Position.Y - Ball.Size.Y - 2);
 
                         // Set the initial velocity of the ball at the start of gameplay

@@ -36,9 +36,8 @@ namespace BrickBreaker.GameObjects
                 return c_position;
             }
             set {
-                // The rectangle is built from the position being replaced, before c_position takes
-                // the new value, so CollsionArea trails the latest assignment by one step.
-                CollsionArea = new Rectangle((int)Position.X, (int)Position.Y, (int)Size.X, (int)Size.Y);
+                // The collision area moves with the new position
+                CollsionArea = new Rectangle((int)value.X, (int)value.Y, (int)Size.X, (int)Size.Y);
                 c_position = value;
             }
         }
@@ -245,7 +244,7 @@ namespace BrickBreaker.GameObjects
         public void CreateBall(GraphicsDevice graphicsDevice)
         {
             this.pixel = new Texture2D(graphicsDevice, 1, 1, false, SurfaceFormat.Color);
-            Color[] pixelData = new Color[32];
+            Color[] pixelData = new Color[1];
             pixelData[0] = Color.White;
             pixel.SetData(pixelData);
 
