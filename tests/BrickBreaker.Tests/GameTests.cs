@@ -64,7 +64,7 @@ namespace BrickBreaker.Tests
                 Assert.True(Paddle.Position.X > X);
                 for (int i = 0; i < 120; i++)
                     Game.Frame(Keys.Right);
-                Assert.Equal(LeftOffset + ScreenResolution.X - LeftOffset - Paddle.Size.X, Paddle.Position.X);
+                Assert.Equal(ScreenResolution.X - Paddle.Size.X, Paddle.Position.X);
 
                 for (int i = 0; i < 120; i++)
                     Game.Frame(Keys.Left);
