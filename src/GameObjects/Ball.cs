@@ -138,8 +138,8 @@ namespace BrickBreaker.GameObjects
             //Is the intersectin area > 0 ?
             if (CollsionArea.Intersects(Paddle.CollisionArea))
             {
-                //Invert the velocity
-                xVelocity = Velocity.X * -1f;
+                //Invert the vertical velocity; the zones below decide the horizontal
+                xVelocity = Velocity.X;
                 yVelocity = Velocity.Y * -1f;
 
                 //The far left of the paddle

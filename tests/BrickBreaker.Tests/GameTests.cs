@@ -113,6 +113,8 @@ namespace BrickBreaker.Tests
                 {
                     (Paddle.FarLeftCollisionArea.X, new Vector2(5, 5), new Vector2(-5, -5)),
                     (Paddle.FarRightCollsionArea.X, new Vector2(-5, 5), new Vector2(5, -5)),
+                    (Paddle.FarLeftCollisionArea.X, new Vector2(-5, 5), new Vector2(-5, -5)),
+                    (Paddle.FarRightCollsionArea.X, new Vector2(5, 5), new Vector2(5, -5)),
                     (Paddle.MiddleLeftCollisionArea.X, new Vector2(-6, 5), new Vector2(-6.5f, -5.25f)),
                     (Paddle.MiddleRightCollisionArea.X, new Vector2(5, 5), new Vector2(5.5f, -5.25f)),
                     (Paddle.MiddleCollisionArea.X, new Vector2(3, 6.5f), new Vector2(4.5f, -6.37f)),
