@@ -289,7 +289,7 @@ namespace BrickBreaker.GameObjects
                 Vector2 vector2 = (Vector2)vectors[i];
 
                 float length = Vector2.Distance(vector1, vector2);
-                float theta = (float)Math.Atan2((double)(vector2.Y - vector1.Y), (double)(vector2.X - vector1.X));
+                float theta = (float)Math.Atan2(vector2.Y - vector1.Y, vector2.X - vector1.X);
 
                
                     // Each segment is a one-pixel texture stretched to the segment length and
@@ -314,14 +314,14 @@ namespace BrickBreaker.GameObjects
 
             // With 64 sides the step is about 0.098 radians. With 0 sides the step is infinite, so
             // only the start point and the closing point are added.
-            float step = max / (float)sides;
+            float step = max / sides;
 
             for (float theta = 0.0f; theta < max; theta += step)
             {
                 vectors.Add(
                     new Vector2(
-                        radius * (float)Math.Cos((double)theta),
-                        radius * (float)Math.Sin((double)theta)
+                        radius * (float)Math.Cos(theta),
+                        radius * (float)Math.Sin(theta)
                         )
                     );
             }
@@ -329,8 +329,8 @@ namespace BrickBreaker.GameObjects
             // then add the first step to close the circle
             vectors.Add(
                 new Vector2(
-                    radius * (float)Math.Cos((double)0.0f),
-                    radius * (float)Math.Sin((double)0.0f)
+                    radius * (float)Math.Cos(0.0f),
+                    radius * (float)Math.Sin(0.0f)
                     )
                 );
         }
