@@ -150,7 +150,7 @@ namespace BrickBreaker
 			Texture2D WallTexture = new Texture2D(Device, (int)ScreenResolution.X, 1, false, SurfaceFormat.Color);
 
 			Color[] c = new Color[(int)ScreenResolution.X];
-			for (int i = 0; i < c.Length; i++) c[i] = new Color(255, 255, 255, 255);
+			for (int i = 0; i < c.Length; i++) c[i] = Color.White;
 			WallTexture.SetData(c);
 
 			return WallTexture;

@@ -216,7 +216,7 @@ namespace BrickBreaker.GameObjects
             //fill color for data
             for (int i = 0; i < TextureData.Length; i++)
             {
-                TextureData[i] = new Color(255, 255, 255, 255); //White color
+                TextureData[i] = Color.White;
             }
 
             //set the color
@@ -309,7 +309,7 @@ namespace BrickBreaker.GameObjects
 
         public void CreateCircle(float radius, int sides)
         {
-            const float max = 2.0f * MathHelper.Pi;
+            const float max = MathHelper.TwoPi;
             vectors.Clear();
 
             // With 64 sides the step is about 0.098 radians. With 0 sides the step is infinite, so
