@@ -438,7 +438,7 @@ namespace BrickBreaker
                 // These bounds are compared with x values that already include LeftOffset. With an
                 // 80-wide brick, 320 <= x < 480 selects the columns at 340 and 420, which get
                 // unbreakable bricks in rows 3 and 4.
-                if (i >= BaseBrick.Size.X * 4 && i < BaseBrick.Size.X * 6 + 0)
+                if (i >= BaseBrick.Size.X * 4 && i < BaseBrick.Size.X * 6)
                 {
                     NoBreakBrick nbbrick = new NoBreakBrick(new Vector2(i, BaseBrick.Size.Y * 3 + TopOffset));
                     bricks.Add(nbbrick);
@@ -481,7 +481,7 @@ namespace BrickBreaker
 
                 // With an 80-wide brick, 80 <= x < 720 selects every column except the first and
                 // last. Those columns get an unbreakable brick in row 3.
-                if (i >= BaseBrick.Size.X * 1 && i < BaseBrick.Size.X * 9 + 0)
+                if (i >= BaseBrick.Size.X * 1 && i < BaseBrick.Size.X * 9)
                 {
                     NoBreakBrick nbbrick = new NoBreakBrick(new Vector2(i, BaseBrick.Size.Y * 3 + TopOffset));
                     bricks.Add(nbbrick);
